@@ -29,18 +29,19 @@ public class TitleTests
     public void TermsAndPrivacyViewsShowOneAtATime()
     {
         Begin();
-        Run("TitleManager PuraporiButton", "DouiPanel OpenKiyaku");
+        Run("TitleManager PuraporiButton", "DouiPanel OpenPurapori");
+        Assert.True(Shown("DouiPanel") && Shown("Purapori"));
+        Run("DouiPanel OpenKiyaku");
         Assert.True(Shown("Kiyaku"));
         Assert.False(Shown("Purapori"));
         Run("DouiPanel OpenPurapori");
-        Assert.True(Shown("Purapori"));
         Assert.False(Shown("Kiyaku"));
-        Run("DouiPanel CloseChild", "DouiPanel OpenKiyaku", "DouiPanel SelfClose");
+        Run("DouiPanel CloseChild");
+        Assert.False(Shown("Kiyaku") || Shown("Purapori"));
+        Run("DouiPanel OpenKiyaku", "DouiPanel SelfClose");
         Assert.False(Shown("DouiPanel"));
         Assert.True(Title.douiPanel.kiyakuPanel.activeSelf);
         Assert.False(Title.douiPanel.puraporiPanel.activeSelf);
-        Run("TitleManager PuraporiButton", "DouiPanel CloseChild");
-        Assert.False(Title.douiPanel.kiyakuPanel.activeSelf);
     }
 
     [Theory]
