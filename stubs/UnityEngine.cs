@@ -88,7 +88,7 @@ namespace UnityEngine
             copy.transform.parent = parent;
             foreach (var component in components.Skip(1))
             {
-                var clone = (Component)component.Clone();
+                var clone = component.Clone();
                 clone.gameObject = copy;
                 copy.components.Add(clone);
             }
@@ -279,8 +279,9 @@ namespace UnityEngine
 
         public static void Save()
         {
+            var json = JsonSerializer.Serialize(Prefs);
             Directory.CreateDirectory(Application.persistentDataPath);
-            File.WriteAllText(file, JsonSerializer.Serialize(Prefs));
+            File.WriteAllText(file, json);
         }
     }
 

@@ -16,7 +16,6 @@ static class Play
     {
         Application.persistentDataPath = Directory.CreateTempSubdirectory().FullName;
         UnityEngine.Purchasing.UnityPurchasing.approve = false;
-        Engine.Reset();
         SavableSingleton<SaveData>.Instance.Reset();
         if (saved != null)
         {
