@@ -36,9 +36,8 @@ public class AdmobManager : MonoBehaviour
             DontDestroyOnLoad(this.gameObject);
 
             RequestInterstitial();
+            RequestBanner();
         }
-
-        RequestBanner();
 
 
     }

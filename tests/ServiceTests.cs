@@ -60,7 +60,7 @@ public class ServiceTests
         Assert.Contains("ads: interstitial loaded", output);
         Assert.Contains("ads: banner shown", output);
         var ads = Object.FindObjectOfType<AdmobManager>();
-        Run("TitleManager PressStart");
+        Assert.DoesNotContain("ads: banner", Run("TitleManager PressStart"));
         Assert.Same(ads, Object.FindObjectsOfType<AdmobManager>().Single());
         Assert.Contains("shown, the player closes it\nads: interstitial loaded", Run("AdmobManager ShowInter"));
         Assert.Contains("ads: banner hidden", Run("AdmobManager HideBanner"));
