@@ -24,7 +24,7 @@ public class AdmobManager : MonoBehaviour
 
         string Android_App_ID = "ca-app-pub-0000000000000000~0000000000";
 
-        AdmobManager[] objs = FindObjectsOfType<AdmobManager>() as AdmobManager[];
+        AdmobManager[] objs = FindObjectsOfType<AdmobManager>();
 
         if (objs.Length > 1)
         {
@@ -45,11 +45,7 @@ public class AdmobManager : MonoBehaviour
     public void RequestInterstitial()
     {
 
-        string InterstitialID;
-
-        InterstitialID = Android_Interstitial;
-
-        interstitial = new InterstitialAd(InterstitialID);
+        interstitial = new InterstitialAd(Android_Interstitial);
 
         request = new AdRequest.Builder().Build();
 
