@@ -2,10 +2,10 @@ using UnityEngine;
 
 public class Gimic1 : GimicMaster
 {
-    protected override void ColledPlayer()
+    protected override void CollidedPlayer()
     {
         player.GetComponent<PlayerDeath>().Death();
-        base.ColledPlayer();
+        base.CollidedPlayer();
     }
 
     protected override void TriggeredPlayer()

@@ -9,11 +9,11 @@ public class GimicMaster : MonoBehaviour
         if (col.gameObject.tag == "Player")
         {
             player = col.gameObject;
-            ColledPlayer();
+            CollidedPlayer();
         }
     }
 
-    protected virtual void ColledPlayer()
+    protected virtual void CollidedPlayer()
     {
     }
 
